@@ -1,0 +1,9 @@
+namespace LanlaVio.Fiskalizacija
+{
+    /// <summary>
+    /// Declares no members of its own.
+    /// </summary>
+    public class Adresa
+    {
+    }
+}
