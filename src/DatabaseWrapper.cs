@@ -57,9 +57,9 @@ namespace LanlaVio
 
                 string limit2 = string.Empty;
                 if (Properties.Settings.Default.SQLConnectionType == (int)Constants.SQLConnectionType.MySQL)
-                    limit2 = "FROM transakcije WHERE task_status = " + (int)Constants.TaskStatus.New + " LIMIT 1;";
+                    limit2 = "FROM transakcije WHERE task_status = " + (int)TaskStatus.Unprocessed + " LIMIT 1;";
                 else
-                    limit2 = "FROM transakcije WHERE task_status = " + (int)Constants.TaskStatus.New + ";";
+                    limit2 = "FROM transakcije WHERE task_status = " + (int)TaskStatus.Unprocessed + ";";
 
                 string sql = limit + columns + limit2;
                 IDbCommand cmd = DatabaseConnectionFactory.GetSqlCommandObject(sql, conn);
@@ -122,7 +122,7 @@ namespace LanlaVio
                             int taskStatus = Convert.ToInt32(reader["TaskID"]);
                             UpdateTask(RacunID, new SelriNixTaskResult(taskStatus)
                             {
-                                TaskStatus = (int)Constants.TaskStatus.ProcessedWithException,
+                                TaskStatus = (int)TaskStatus.Error,
                                 Opis = "Greška prilikom učitavanja podataka iz baze - nepotpuni podaci - provjeriti log."
                             });
                         }

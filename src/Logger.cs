@@ -17,7 +17,7 @@ namespace LanlaVio
 
         public static void Log(string message)
         {
-            SetPath(settings.Default.LogPath);
+            SetPath(Properties.Settings.Default.LogPath);
             SetModuleName(string.Empty);
             SetFullPath();
             LogMessage(message);
@@ -25,7 +25,7 @@ namespace LanlaVio
 
         /// <summary>
         /// Empty messages are dropped. The one-argument overload then reapplies
-        /// settings.Default.LogPath, so a non-empty setting decides the folder. The module name set
+        /// Properties.Settings.Default.LogPath, so a non-empty setting decides the folder. The module name set
         /// here is kept.
         /// </summary>
         public static void Log(string message, string path, string moduleName)

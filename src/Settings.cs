@@ -1,11 +1,11 @@
-namespace LanlaVio
+namespace LanlaVio.Properties
 {
-    internal sealed partial class settings
+    internal sealed partial class Settings
     {
         /// <summary>
         /// Used by the synchronized Default instance created in the generated part.
         /// </summary>
-        public settings()
+        public Settings()
         {
         }
     }

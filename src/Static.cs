@@ -21,7 +21,7 @@ namespace LanlaVio
         /// Expects "dd.MM.yyyyTHH:mm:ss", the format the requests use, and parses with the current
         /// culture.
         /// </summary>
-        public static DateTime ParseDateTimeString(string dateTime)
+        public static DateTime ParseDateTimeString(this string dateTime)
         {
             return DateTime.ParseExact(dateTime.Replace("T", " "), "dd.MM.yyyy HH:mm:ss", null);
         }
@@ -29,7 +29,7 @@ namespace LanlaVio
         /// <summary>
         /// Invariant culture, no grouping: 1234.5 gives "1234.50".
         /// </summary>
-        public static string ConvertCurrencyToString(decimal val)
+        public static string ConvertCurrencyToString(this decimal val)
         {
             return val.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
         }
