@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml;
+using CisStub;
 using LanlaVio.Properties;
 using MySql.Data.MySqlClient;
 using Xunit;
@@ -20,10 +21,13 @@ namespace LanlaVio.Tests
 
     /// <summary>
     /// The service's settings from LanlaVio.exe.config, which Mono's settings provider does not read
-    /// under the test host, with the certificate path taken from the checkout's root.
+    /// under the test host, with the certificate path taken from the checkout's root, and the CIS
+    /// stand-in at FiskalURL.
     /// </summary>
-    public class Okolina
+    public class Okolina : IDisposable
     {
+        public CisServer Cis;
+
         public Okolina()
         {
             XmlDocument config = new XmlDocument();
@@ -34,6 +38,13 @@ namespace LanlaVio.Tests
                 Settings.Default[name] = Convert.ChangeType(setting.InnerText, Settings.Default.Properties[name].PropertyType);
             }
             Settings.Default.CertificatPath = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../..", Settings.Default.CertificatPath));
+            Cis = new CisServer(Settings.Default.FiskalURL);
+            Cis.Start();
+        }
+
+        public void Dispose()
+        {
+            Cis.Stop();
         }
     }
 
