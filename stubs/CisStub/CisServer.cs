@@ -9,7 +9,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Xml;
 
 namespace CisStub
@@ -34,21 +33,23 @@ namespace CisStub
         public void Start()
         {
             listener.Start();
-            new Thread(() =>
+            listener.BeginGetContext(Primi, null);
+        }
+
+        private void Primi(IAsyncResult rezultat)
+        {
+            if (!listener.IsListening)
+                return;
+            HttpListenerContext context = listener.EndGetContext(rezultat);
+            listener.BeginGetContext(Primi, null);
+            try
             {
-                while (listener.IsListening)
-                {
-                    try
-                    {
-                        Odgovori(listener.GetContext());
-                    }
-                    catch (Exception ex)
-                    {
-                        if (listener.IsListening)
-                            Console.WriteLine("CIS stand-in: " + ex.Message);
-                    }
-                }
-            }) { IsBackground = true }.Start();
+                Odgovori(context);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("CIS stand-in: " + ex.Message);
+            }
         }
 
         public void Stop()
