@@ -67,7 +67,7 @@ namespace LanlaVio.Fiskalizacija
         }
 
         /// <summary>
-        /// Signing errors are not caught on this path, and the answer is not written to the log.
+        /// Signing errors are not caught on this path. The answer is written to the "Poslovnica" log.
         /// </summary>
         public PoslovniProstorOdgovor RegistracijaPoslovnogProstora(PoslovniProstor prostor)
         {
@@ -81,6 +81,7 @@ namespace LanlaVio.Fiskalizacija
             if (result != null)
             {
                 PoslovniProstorOdgovor odgovor = DeserializePoslovniProstorResponse(result);
+                Static.DumpPoslovniProstorOdgovorToFile(odgovor);
                 return odgovor;
             }
 

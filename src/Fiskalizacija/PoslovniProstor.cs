@@ -43,11 +43,12 @@ namespace LanlaVio.Fiskalizacija
                 Id = "poslovniProstorId"
             };
 
-            // The closing mark is set only when closing. Otherwise OznakaZatvaranja keeps its
-            // default.
+            // The closing mark is set, and marked as specified so that it is serialized, only when
+            // closing. Otherwise OznakaZatvaranja is left out of the request.
             if (zatvaranjeProstora)
             {
                 zahtjev.PoslovniProstor.OznakaZatvaranja = OznakaZatvaranjaType.Z;
+                zahtjev.PoslovniProstor.OznakaZatvaranjaSpecified = true;
             }
         }
 
@@ -84,6 +85,7 @@ namespace LanlaVio.Fiskalizacija
             if (zatvaranjeProstora)
             {
                 zahtjev.PoslovniProstor.OznakaZatvaranja = OznakaZatvaranjaType.Z;
+                zahtjev.PoslovniProstor.OznakaZatvaranjaSpecified = true;
             }
         }
     }

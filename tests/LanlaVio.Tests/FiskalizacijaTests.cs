@@ -96,6 +96,17 @@ namespace LanlaVio.Tests
             Assert.Equal("10000", Element(zahtjev, "BrojPoste"));
             Assert.Equal("Zagreb", Element(zahtjev, "Naselje"));
             Assert.Equal("Pon-Pet 08-16", Element(zahtjev, "RadnoVrijeme"));
+            Assert.Null(Element(zahtjev, "OznakaZatvaranja"));
+            Assert.Contains(Baza.Log("Poslovnica").Split('\n'), linija => linija.Contains("\"Greske\":null") && linija.Contains((string)red["IdentifikatorPoruke"]));
+        }
+
+        [Fact]
+        public void ZatvaranjePoslovnogProstoraSaljeOznakuZ()
+        {
+            int racunId = Baza.NoviRed(PoslovniProstor(1));
+
+            Assert.Equal(2, Baza.Obradi(racunId)["task_status"]);
+            Assert.Equal("Z", Element(PosljednjiZahtjev(), "OznakaZatvaranja"));
         }
 
         [Fact]
