@@ -11,4 +11,6 @@ mkdir -p logs
 mono stubs/CisStub/bin/Debug/net48/CisStub.exe >> logs/cis-stub.log 2>&1 &
 echo $! > cis-stub.pid
 sleep 1
+# mono-service does not start while its lock file exists, and a crashed run leaves it behind.
+[ -f lanlavio.pid ] && ! kill -0 "$(cat lanlavio.pid)" 2>/dev/null && rm -f lanlavio.pid
 MONO_IOMAP=all mono-service -l:lanlavio.pid -d:"$PWD" src/bin/Debug/net48/LanlaVio.exe
