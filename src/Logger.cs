@@ -25,8 +25,8 @@ namespace LanlaVio
 
         /// <summary>
         /// Empty messages are dropped. The one-argument overload then reapplies
-        /// Properties.Settings.Default.LogPath, so a non-empty setting decides the folder. The module name set
-        /// here is kept.
+        /// Properties.Settings.Default.LogPath, so a non-empty setting decides the folder. The module
+        /// name set here is kept.
         /// </summary>
         public static void Log(string message, string path, string moduleName)
         {
