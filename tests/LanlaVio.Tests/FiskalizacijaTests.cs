@@ -172,9 +172,8 @@ namespace LanlaVio.Tests
             Static.LogToFile("poruka servisa");
             Static.DumpRacunZahtjevToFile(new RacunZahtjev() { Id = "zahtjevZaLog" });
 
-            string dan = DateTime.Now.ToString("yyyy.MM.dd");
-            Assert.Contains("poruka servisa", File.ReadAllText(Path.Combine(Settings.Default.LogPath, dan + "_LanlaVio.log")));
-            Assert.Contains("zahtjevZaLog", File.ReadAllText(Path.Combine(Settings.Default.LogPath, dan + "_Racun.log")));
+            Assert.Contains("poruka servisa", Baza.Log("LanlaVio"));
+            Assert.Contains("zahtjevZaLog", Baza.Log("Racun"));
         }
     }
 }
