@@ -42,9 +42,13 @@ namespace LanlaVio.Tests
             Cis.Start();
         }
 
+        /// <summary>
+        /// Stops the stand-in and empties transakcije, so that no test row is left pending for the service.
+        /// </summary>
         public void Dispose()
         {
             Cis.Stop();
+            Baza.Isprazni();
         }
     }
 
@@ -54,14 +58,26 @@ namespace LanlaVio.Tests
     static class Baza
     {
         /// <summary>
-        /// Empties transakcije and inserts one pending row with the given columns; returns its RacunID.
+        /// Empties transakcije.
         /// </summary>
-        public static int NoviRed(Dictionary<string, object> stupci)
+        public static void Isprazni()
         {
             using (MySqlConnection conn = new MySqlConnection(Settings.Default.ConnectionString))
             {
                 conn.Open();
                 new MySqlCommand("DELETE FROM transakcije", conn).ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// Empties transakcije and inserts one pending row with the given columns; returns its RacunID.
+        /// </summary>
+        public static int NoviRed(Dictionary<string, object> stupci)
+        {
+            Isprazni();
+            using (MySqlConnection conn = new MySqlConnection(Settings.Default.ConnectionString))
+            {
+                conn.Open();
                 MySqlCommand cmd = new MySqlCommand("INSERT INTO transakcije (" + string.Join(", ", stupci.Keys) + ") VALUES (" +
                     string.Join(", ", stupci.Keys.Select(k => "@" + k)) + ")", conn);
                 foreach (KeyValuePair<string, object> stupac in stupci)
