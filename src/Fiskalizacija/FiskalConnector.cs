@@ -41,18 +41,19 @@ namespace LanlaVio.Fiskalizacija
         }
 
         /// <summary>
-        /// Returns null when no response document came back. SendDocument logs the cause. The
-        /// request is written to the "Racun" log before it is signed.
+        /// Returns null when the request could not be signed or no response document came back;
+        /// PrepareForSending or SendDocument logs the cause. The request is written to the "Racun"
+        /// log before it is signed.
         /// </summary>
         public FiskalConnectorRacunOdgovor PotpisiRacun(RacunZahtjev racun)
         {
             // Must equal the "#racunId" reference URI in PrepareForSending(RacunZahtjev). If they
-            // differ, signing fails, PrepareForSending returns null and SendDocument throws
-            // ArgumentNullException.
+            // differ, or the request can't be serialized, signing fails, PrepareForSending returns
+            // null and nothing is sent.
             racun.Id = "racunId";
             Static.DumpRacunZahtjevToFile(racun);
             var signedDoc = PrepareForSending(racun);
-            var result = SendDocument(signedDoc);
+            var result = signedDoc != null ? SendDocument(signedDoc) : null;
 
             if (result != null)
             {

@@ -121,6 +121,20 @@ namespace LanlaVio.Tests
         }
 
         [Fact]
+        public void RacunBezOznakeSlijednostiSeOznacavaKaoGreska()
+        {
+            Dictionary<string, object> racun = Racun("12345678901");
+            racun.Remove("OznakaSlijednosti");
+            int racunId = Baza.NoviRed(racun);
+
+            Dictionary<string, object> red = Baza.Obradi(racunId);
+
+            Assert.Equal(9, red["task_status"]);
+            Assert.Equal("ERROR: Greska kod potpisivanja racuna - provjeriti log.", red["Opis"]);
+            Assert.Matches("^[0-9a-f]{32}$", (string)red["ZastitniKodIzdavatelja"]);
+        }
+
+        [Fact]
         public void BezCertifikataRacunOstajeNaCekanju()
         {
             string certifikat = Settings.Default.CertificatPath;
