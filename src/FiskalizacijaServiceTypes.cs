@@ -1,12 +1,9 @@
 using System;
 using System.ComponentModel;
-using System.Security.Cryptography.X509Certificates;
-using System.Security.Cryptography;
 using System.Xml.Serialization;
 using System.Xml;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
-using System.Xml.Schema;
 
 namespace LanlaVio
 {
@@ -19,43 +16,6 @@ namespace LanlaVio
         [XmlType(Namespace = "http://www.apis-it.hr/fin/2012/types/f73")]
         [Serializable()]
         public class ZaglavljeType
-        {
-            private string idPorukeField;
-
-            private string datumVrijemeField;
-
-            public string IdPoruke
-            {
-                get
-                {
-                    return this.idPorukeField;
-                }
-                set
-                {
-                    this.idPorukeField = value;
-                }
-            }
-
-            public string DatumVrijeme
-            {
-                get
-                {
-                    return this.datumVrijemeField;
-                }
-                set
-                {
-                    this.datumVrijemeField = value;
-                }
-            }
-        }
-
-        // http://www.apis-it.hr/fin/2012/types/f73/ZaglavljeOdgovor
-        [GeneratedCode("xsd", "4.0.30319.17929")]
-        [DebuggerStepThrough()]
-        [DesignerCategory("code")]
-        [XmlType(Namespace = "http://www.apis-it.hr/fin/2012/types/f73")]
-        [Serializable()]
-        public class ZaglavljeOdgovorType
         {
             private string idPorukeField;
 
@@ -331,7 +291,7 @@ namespace LanlaVio
         [Serializable()]
         public class RacunOdgovor
         {
-            private ZaglavljeOdgovorType zaglavljeField;
+            private ZaglavljeType zaglavljeField;
 
             private string jirField;
 
@@ -341,7 +301,7 @@ namespace LanlaVio
 
             private string idField;
 
-            public ZaglavljeOdgovorType Zaglavlje
+            public ZaglavljeType Zaglavlje
             {
                 get
                 {
@@ -467,7 +427,7 @@ namespace LanlaVio
         [Serializable()]
         public class PoslovniProstorOdgovor
         {
-            private ZaglavljeOdgovorType zaglavljeField;
+            private ZaglavljeType zaglavljeField;
 
             private GreskaType[] greskeField;
 
@@ -475,7 +435,7 @@ namespace LanlaVio
 
             private string idField;
 
-            public ZaglavljeOdgovorType Zaglavlje
+            public ZaglavljeType Zaglavlje
             {
                 get
                 {
