@@ -94,9 +94,9 @@ namespace LanlaVio
                                 USustavuPDVa = (reader.IsDBNull(reader.GetOrdinal("PDV")) ? 0 : Convert.ToInt32(reader["PDV"])),
                                 UkupanIznos = (reader.IsDBNull(reader.GetOrdinal("UkupanIznos")) ? 0.0m : Convert.ToDecimal(reader["UkupanIznos"])),
                                 NacinPlacanja = (reader.IsDBNull(reader.GetOrdinal("NacinPlacanja")) ? 0 : Convert.ToInt32(reader["NacinPlacanja"])),
-                                NazivNaknade = (reader["NazivNaknade"] == null ? null : Convert.ToString(reader["NazivNaknade"])),
+                                NazivNaknade = (reader.IsDBNull(reader.GetOrdinal("NazivNaknade")) ? null : Convert.ToString(reader["NazivNaknade"])),
                                 IznosNaknade = (reader.IsDBNull(reader.GetOrdinal("IznosNaknade")) ? 0.0m : Convert.ToDecimal(reader["IznosNaknade"])),
-                                Paragon = (reader["Paragon"] == null ? null : Convert.ToString(reader["Paragon"])),
+                                Paragon = (reader.IsDBNull(reader.GetOrdinal("Paragon")) ? null : Convert.ToString(reader["Paragon"])),
                                 NaknadnaDostava = (reader.IsDBNull(reader.GetOrdinal("NaknadnaDostava")) ? 0 : Convert.ToInt32(reader["NaknadnaDostava"])),
                                 Ulica = Convert.ToString(reader["Ulica"]),
                                 KucniBroj = Convert.ToString(reader["KB"]),
@@ -118,8 +118,8 @@ namespace LanlaVio
                             Static.LogToFile("EXCEPTION CreateSelriNixTask (RacunID: " + RacunID + "): " + ex.Message + "\n" + ex.StackTrace);
 
                             // The TaskID column holds the task type, not a status. It only sets
-                            // the result's TaskTypeId.
-                            int taskStatus = Convert.ToInt32(reader["TaskID"]);
+                            // the result's TaskTypeId; a null TaskID gives 0.
+                            int taskStatus = (reader.IsDBNull(reader.GetOrdinal("TaskID")) ? 0 : Convert.ToInt32(reader["TaskID"]));
                             UpdateTask(RacunID, new SelriNixTaskResult(taskStatus)
                             {
                                 TaskStatus = (int)TaskStatus.Error,

@@ -33,9 +33,14 @@ namespace LanlaVio
             if (string.IsNullOrEmpty(message))
                 return;
 
-            SetPath(path);
-            SetModuleName(moduleName);
-            Log(message);
+            // The folder and module name are shared, so they are set and used under the lock that
+            // LogMessage takes as well.
+            lock (m_lock)
+            {
+                SetPath(path);
+                SetModuleName(moduleName);
+                Log(message);
+            }
         }
 
         private static void SetPath(string path)

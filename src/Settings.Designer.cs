@@ -39,7 +39,7 @@ namespace LanlaVio.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("Provider=SQLOLEDB;Server=dbserver.example\\sqlexpress2008;Database=exchangeSQL;User Id=sa;Password=<password>;")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Provider=SQLOLEDB;Server=dbserver.example\\sqlexpress2008;Database=exchangeSQL;")]
         public string ConnectionString {
             get {
                 return ((string)(this["ConnectionString"]));

@@ -193,9 +193,7 @@ namespace LanlaVio
                                         };
                                     }
 
-                                    // The original invoice task type is passed to the result,
-                                    // while the registration success result passes the task id
-                                    // instead.
+                                    // The original invoice task type is passed to the result.
                                     if (!databaseWrapper.UpdateTask(unprocessedTask.TaskId, taskResult))
                                     {
                                         Static.LogToFile("ERROR: Neuspjesan update baze nakon dobivenog odgovora od PU! RacunID: " + unprocessedTask.TaskId);
@@ -267,9 +265,7 @@ namespace LanlaVio
                                     SelriNixTaskResult fiskalTaskResult = null;
                                     if (poslovniProstorOdgovor.Greske == null)
                                     {
-                                        // Given TaskId where every other result in this method is
-                                        // given TaskTypeId.
-                                        fiskalTaskResult = new SelriNixTaskResult(unprocessedTask.TaskId)
+                                        fiskalTaskResult = new SelriNixTaskResult(unprocessedTask.TaskTypeId)
                                         {
                                             IdentifikatorPoruke = poslovniProstorOdgovor.Zaglavlje.IdPoruke,
                                             VrijemeSlanja = vrijemeSlanja,

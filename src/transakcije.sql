@@ -1,7 +1,7 @@
 -- The transakcije table for MariaDB/MySQL: the columns GetUnprocessedTasks reads and UpdateTask writes.
 CREATE TABLE IF NOT EXISTS transakcije (
     RacunID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    TaskID INT NOT NULL,
+    TaskID INT,
     BrojRacuna VARCHAR(20),
     PoslovniProstor VARCHAR(20),
     NaplatniUredaj VARCHAR(20),

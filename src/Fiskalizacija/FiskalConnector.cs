@@ -137,15 +137,10 @@ namespace LanlaVio.Fiskalizacija
             signedXml.AddReference(reference);
             KeyInfo keyInfo = new KeyInfo();
             KeyInfoX509Data keyInfoData = new KeyInfoX509Data();
-            int serijskiBroj = -1;
-            int.TryParse(_certificate.GetSerialNumberString(), out serijskiBroj);
-            if (serijskiBroj == -1)
-            {
-                serijskiBroj = Convert.ToInt32(_certificate.GetSerialNumberString(), 16);
-            }
             keyInfoData.AddCertificate(_certificate);
-            // The issuer serial is written as the decimal text of serijskiBroj.
-            keyInfoData.AddIssuerSerial(_certificate.Issuer, serijskiBroj.ToString());
+            // AddIssuerSerial takes the serial in hex digits, as GetSerialNumberString gives it, and
+            // writes it in decimal.
+            keyInfoData.AddIssuerSerial(_certificate.Issuer, _certificate.GetSerialNumberString());
             keyInfo.AddClause(keyInfoData);
             signedXml.KeyInfo = keyInfo;
             // The signature must be computed before it is appended, and the envelope must be added
@@ -174,14 +169,8 @@ namespace LanlaVio.Fiskalizacija
                 signedXml.AddReference(reference);
                 KeyInfo keyInfo = new KeyInfo();
                 KeyInfoX509Data keyInfoData = new KeyInfoX509Data();
-                int serijskiBroj = -1;
-                int.TryParse(_certificate.GetSerialNumberString(), out serijskiBroj);
-                if (serijskiBroj == -1)
-                {
-                    serijskiBroj = Convert.ToInt32(_certificate.GetSerialNumberString(), 16);
-                }
                 keyInfoData.AddCertificate(_certificate);
-                keyInfoData.AddIssuerSerial(_certificate.Issuer, serijskiBroj.ToString());
+                keyInfoData.AddIssuerSerial(_certificate.Issuer, _certificate.GetSerialNumberString());
                 keyInfo.AddClause(keyInfoData);
                 signedXml.KeyInfo = keyInfo;
                 signedXml.ComputeSignature();

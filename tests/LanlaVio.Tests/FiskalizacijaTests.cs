@@ -19,6 +19,7 @@ namespace LanlaVio.Tests
     public class FiskalizacijaTests
     {
         const string F73 = "http://www.apis-it.hr/fin/2012/types/f73";
+        const string Dsig = "http://www.w3.org/2000/09/xmldsig#";
 
         private Okolina okolina;
 
@@ -78,6 +79,7 @@ namespace LanlaVio.Tests
             Assert.Equal("Povratna naknada", Element(zahtjev, "NazivN"));
             Assert.Equal("0.50", Element(zahtjev, "IznosN"));
             Assert.Equal("05.03.2026T14:07:09", Element(zahtjev, "DatVrijeme"));
+            Assert.Equal("5503801631392033135", zahtjev.GetElementsByTagName("X509SerialNumber", Dsig)[0].InnerText);
         }
 
         [Fact]
@@ -97,6 +99,7 @@ namespace LanlaVio.Tests
             Assert.Equal("Zagreb", Element(zahtjev, "Naselje"));
             Assert.Equal("Pon-Pet 08-16", Element(zahtjev, "RadnoVrijeme"));
             Assert.Null(Element(zahtjev, "OznakaZatvaranja"));
+            Assert.Equal("5503801631392033135", zahtjev.GetElementsByTagName("X509SerialNumber", Dsig)[0].InnerText);
             Assert.Contains(Baza.Log("Poslovnica").Split('\n'), linija => linija.Contains("\"Greske\":null") && linija.Contains((string)red["IdentifikatorPoruke"]));
         }
 

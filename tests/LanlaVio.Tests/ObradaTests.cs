@@ -21,10 +21,12 @@ namespace LanlaVio.Tests
             Assert.Equal("ERROR: Nepoznati TaskTypeId: 7", red["Opis"]);
         }
 
-        [Fact]
-        public void NepotpuniRedSeOznacavaINeDohvacaPonovo()
+        [Theory]
+        [InlineData(1)]
+        [InlineData(null)]
+        public void NepotpuniRedSeOznacavaINeDohvacaPonovo(int? taskId)
         {
-            int racunId = Baza.NoviRed(new Dictionary<string, object> { ["TaskID"] = 1, ["OIB"] = "12345678901" });
+            int racunId = Baza.NoviRed(new Dictionary<string, object> { ["TaskID"] = taskId, ["OIB"] = "12345678901" });
 
             Dictionary<string, object> red = Baza.Obradi(racunId);
 
