@@ -47,21 +47,21 @@ namespace LanlaVio
 
                 // MySQL limits rows with a trailing LIMIT 1, while Access and OLE DB need TOP 1
                 // right after SELECT. The three pieces are joined in this order for that reason.
-                string limit = string.Empty;
+                string selectClause = string.Empty;
                 if (Properties.Settings.Default.SQLConnectionType == (int)Constants.SQLConnectionType.MySQL)
-                    limit = "SELECT ";
+                    selectClause = "SELECT ";
                 else
-                    limit = "SELECT TOP 1 ";
+                    selectClause = "SELECT TOP 1 ";
 
                 string columns = "RacunID, TaskID, BrojRacuna, PoslovniProstor, NaplatniUredaj, OIB, OibOperatera, DatumVrijemeIzdavanja, OznakaSlijednosti, PDV, UkupanIznos, NacinPlacanja, NazivNaknade, IznosNaknade, Paragon, NaknadnaDostava, Ulica, KB, KBplus, Posta, Naselje, Opcina, RV, DatumOd, ZTV ";
 
-                string limit2 = string.Empty;
+                string fromClause = string.Empty;
                 if (Properties.Settings.Default.SQLConnectionType == (int)Constants.SQLConnectionType.MySQL)
-                    limit2 = "FROM transakcije WHERE task_status = " + (int)TaskStatus.Unprocessed + " LIMIT 1;";
+                    fromClause = "FROM transakcije WHERE task_status = " + (int)TaskStatus.Unprocessed + " LIMIT 1;";
                 else
-                    limit2 = "FROM transakcije WHERE task_status = " + (int)TaskStatus.Unprocessed + ";";
+                    fromClause = "FROM transakcije WHERE task_status = " + (int)TaskStatus.Unprocessed + ";";
 
-                string sql = limit + columns + limit2;
+                string sql = selectClause + columns + fromClause;
                 IDbCommand cmd = DatabaseConnectionFactory.GetSqlCommandObject(sql, conn);
                 IDataReader reader = null;
                 try
@@ -117,10 +117,10 @@ namespace LanlaVio
                             int RacunID = Convert.ToInt32(reader["RacunID"]);
                             Static.LogToFile("EXCEPTION CreateSelriNixTask (RacunID: " + RacunID + "): " + ex.Message + "\n" + ex.StackTrace);
 
-                            // The TaskID column holds the task type, not a status. It only sets
-                            // the result's TaskTypeId; a null TaskID gives 0.
-                            int taskStatus = (reader.IsDBNull(reader.GetOrdinal("TaskID")) ? 0 : Convert.ToInt32(reader["TaskID"]));
-                            UpdateTask(RacunID, new SelriNixTaskResult(taskStatus)
+                            // The TaskID column holds the task type. It only sets the result's
+                            // TaskTypeId; a null TaskID gives 0.
+                            int taskTypeId = (reader.IsDBNull(reader.GetOrdinal("TaskID")) ? 0 : Convert.ToInt32(reader["TaskID"]));
+                            UpdateTask(RacunID, new SelriNixTaskResult(taskTypeId)
                             {
                                 TaskStatus = (int)TaskStatus.Error,
                                 Opis = "Greška prilikom učitavanja podataka iz baze - nepotpuni podaci - provjeriti log."
