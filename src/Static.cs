@@ -55,8 +55,8 @@ namespace LanlaVio
         {
             // Clears Signature on the caller's object too, not on a copy.
             odgovor.Signature = null;
-            string racunParsed = JsonConvert.SerializeObject(odgovor);
-            Logger.Log("RacunOdgovor\n" + racunParsed, null, "Racun");
+            string odgovorParsed = JsonConvert.SerializeObject(odgovor);
+            Logger.Log("RacunOdgovor\n" + odgovorParsed, null, "Racun");
         }
 
         public static void DumpPoslovniProstorZahtjevToFile(PoslovniProstorZahtjev ppz)

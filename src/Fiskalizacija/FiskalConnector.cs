@@ -72,8 +72,8 @@ namespace LanlaVio.Fiskalizacija
         /// </summary>
         public PoslovniProstorOdgovor RegistracijaPoslovnogProstora(PoslovniProstor prostor)
         {
-            PoslovniProstorZahtjev racun = prostor.Zahtjev;
-            Static.DumpPoslovniProstorZahtjevToFile(racun);
+            PoslovniProstorZahtjev zahtjev = prostor.Zahtjev;
+            Static.DumpPoslovniProstorZahtjevToFile(zahtjev);
             // The request's Id is set to "poslovniProstorId" by the PoslovniProstor constructors,
             // matching the reference URI used for signing.
             var signedDoc = PrepareForSending(prostor.Zahtjev);
@@ -275,7 +275,7 @@ namespace LanlaVio.Fiskalizacija
                     if (responseStream != null)
                     {
                         Encoding encodingUtf8 = System.Text.Encoding.GetEncoding("utf-8");
-                        using (BufferedStream dt = new BufferedStream(responseStream))
+                        using (BufferedStream bufferedStream = new BufferedStream(responseStream))
                         {
                             using (StreamReader reader = new StreamReader(responseStream, encodingUtf8))
                             {
@@ -329,9 +329,9 @@ namespace LanlaVio.Fiskalizacija
 
             // Matches the qualified name "soap:Body" exactly. An answer using another prefix
             // yields null.
-            XmlNode envelope = response.GetElementsByTagName("soap:Body").Item(0);
+            XmlNode body = response.GetElementsByTagName("soap:Body").Item(0);
 
-            if (envelope == null)
+            if (body == null)
             {
                 return null;
             }
@@ -339,7 +339,7 @@ namespace LanlaVio.Fiskalizacija
             XmlSerializer serializer = new XmlSerializer(typeof(RacunOdgovor));
             // The Body's inner XML is deserialized as RacunOdgovor, so it must hold that element
             // alone.
-            using (TextReader reader = new StringReader(envelope.InnerXml))
+            using (TextReader reader = new StringReader(body.InnerXml))
             {
                 rez = serializer.Deserialize(reader) as RacunOdgovor;
             }
@@ -350,15 +350,15 @@ namespace LanlaVio.Fiskalizacija
         {
             PoslovniProstorOdgovor rez = null;
 
-            XmlNode envelope = response.GetElementsByTagName("soap:Body").Item(0);
+            XmlNode body = response.GetElementsByTagName("soap:Body").Item(0);
 
-            if (envelope == null)
+            if (body == null)
             {
                 return null;
             }
 
             XmlSerializer serializer = new XmlSerializer(typeof(PoslovniProstorOdgovor));
-            using (TextReader reader = new StringReader(envelope.InnerXml))
+            using (TextReader reader = new StringReader(body.InnerXml))
             {
                 rez = serializer.Deserialize(reader) as PoslovniProstorOdgovor;
             }
@@ -394,14 +394,14 @@ namespace LanlaVio.Fiskalizacija
                 sb.Append("</soapenv:Body>");
                 sb.Append("</soapenv:Envelope>");
 
-                string empty = sb.ToString();
+                string envelope = sb.ToString();
                 // The root already declares tns, so these copies are redundant. Exclusive
                 // canonicalization omits them as well, so the signed digest is unaffected. Only
                 // these exact opening tags are rewritten.
-                empty = empty.Replace("<tns:Zaglavlje xmlns:tns=\"http://www.apis-it.hr/fin/2012/types/f73\">", "<tns:Zaglavlje>");
-                empty = empty.Replace("<tns:Racun xmlns:tns=\"http://www.apis-it.hr/fin/2012/types/f73\">", "<tns:Racun>");
+                envelope = envelope.Replace("<tns:Zaglavlje xmlns:tns=\"http://www.apis-it.hr/fin/2012/types/f73\">", "<tns:Zaglavlje>");
+                envelope = envelope.Replace("<tns:Racun xmlns:tns=\"http://www.apis-it.hr/fin/2012/types/f73\">", "<tns:Racun>");
 
-                dokument.LoadXml(empty);
+                dokument.LoadXml(envelope);
             }
         }
 
