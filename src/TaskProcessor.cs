@@ -1,9 +1,7 @@
 using LanlaVio.Fiskalizacija;
 using System;
-using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
-using System.Threading.Tasks;
 
 namespace LanlaVio
 {
@@ -152,7 +150,7 @@ namespace LanlaVio
                                 // The protective code is computed from the same strings that are
                                 // placed in the request, so they must not change between this call
                                 // and the send.
-                                string zkiKod = fiskalConnector.GetZastitniKod(racun.Oib, racun.DatVrijeme, racun.BrRac.BrOznRac, racun.BrRac.OznPosPr, racun.BrRac.OznNapUr, racun.IznosUkupno.ToString());
+                                string zkiKod = fiskalConnector.GetZastitniKod(racun.Oib, racun.DatVrijeme, racun.BrRac.BrOznRac, racun.BrRac.OznPosPr, racun.BrRac.OznNapUr, racun.IznosUkupno);
                                 racun.ZastKod = zkiKod;
                                 FiskalConnectorRacunOdgovor connectorOdgovor = fiskalConnector.PotpisiRacun(racunZahtjev);
                                 if (connectorOdgovor != null)
