@@ -2,7 +2,6 @@ using System;
 using MySql.Data.MySqlClient;
 using System.Data;
 using System.Data.OleDb;
-using LanlaVio;
 
 namespace LanlaVio
 {

@@ -1,8 +1,5 @@
 using System;
-using System.Xml.Serialization;
-using System.Security.Cryptography.X509Certificates;
 using LanlaVio.Fiskalizacija;
-using LanlaVio;
 
 namespace LanlaVio
 {

@@ -1,8 +1,6 @@
 using LanlaVio.Fiskalizacija;
 using Newtonsoft.Json;
 using System;
-using System.Globalization;
-using System.Security.Cryptography.X509Certificates;
 
 namespace LanlaVio
 {
